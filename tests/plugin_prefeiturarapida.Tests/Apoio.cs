@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using nfsecomum;
+using nfsetipos;
+using Xunit;
+
+// The plugin works in the process's working directory, which each test sets
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Apoio
+{
+    public const string Cnpj = "11222333000181";
+    public const string Chave = "chave-de-teste";
+    public const int Itaborai = 3301900;
+
+    // A new working directory, holding configurador.ini for the issuer with these settings
+    public static void Trabalho(params string[] configuracoes)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "plugin-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        File.WriteAllLines(Path.Combine(dir, "configurador.ini"), new[] { "[" + Cnpj + "]", "chave=" + Chave }.Concat(configuracoes));
+        Directory.SetCurrentDirectory(dir);
+    }
+
+    public static tcCpfCnpj Doc(string numero)
+    {
+        return new tcCpfCnpj { Item = numero, ItemElementName = numero.Length > 11 ? ItemChoiceType.Cnpj : ItemChoiceType.Cpf };
+    }
+
+    // An RPS of a Simples optant, serie A, its service in Itaboraí
+    public static tcDeclaracaoPrestacaoServico Rps(string numero, int cidadeTomador = Itaborai, string tomador = "44555666000199")
+    {
+        return new tcDeclaracaoPrestacaoServico
+        {
+            InfDeclaracaoPrestacaoServico = new tcInfDeclaracaoPrestacaoServico
+            {
+                Rps = new tcInfRps { IdentificacaoRps = new tcIdentificacaoRps { Numero = numero, Serie = "A" }, DataEmissao = new DateTime(2026, 12, 13, 10, 0, 0) },
+                Competencia = new DateTime(2026, 12, 13),
+                OptanteSimplesNacional = 1,
+                IncentivoFiscal = 2,
+                Servico = new tcDadosServico
+                {
+                    Valores = new tcValoresDeclaracaoServico { ValorServicos = 250m, Aliquota = 5m, ValorIss = 12.5m },
+                    IssRetido = 2,
+                    ItemListaServico = "0107",
+                    Discriminacao = "Suporte técnico",
+                    CodigoMunicipio = Itaborai,
+                },
+                Tomador = new tcDadosTomador
+                {
+                    IdentificacaoTomador = new tcIdentificacaoTomador { CpfCnpj = Doc(tomador) },
+                    RazaoSocial = "Tomador Exemplo",
+                    Endereco = new tcEndereco { Endereco = "Rua Um", Numero = "10", Complemento = "Loja 2", Bairro = "Centro", CodigoMunicipio = cidadeTomador, Uf = "RJ", Cep = "24800000" },
+                    Contato = new tcContato { Telefone = "2126450000", Email = "tomador@exemplo.com.br" },
+                },
+            },
+        };
+    }
+
+    public static BeltaroEnviarLoteRpsEnvio Lote(params tcDeclaracaoPrestacaoServico[] rps)
+    {
+        return new BeltaroEnviarLoteRpsEnvio
+        {
+            Ambiente = "h",
+            EnviarLoteRpsEnvio = new EnviarLoteRpsEnvio { LoteRps = new tcLoteRps { Id = "lote1", versao = "2.00", CpfCnpj = Doc(Cnpj), InscricaoMunicipal = "12345", QuantidadeRps = rps.Length, ListaRps = rps } },
+            ComplementoServicos = new[] { Item(2m, 100m, "Instalação") },
+        };
+    }
+
+    public static ComplementoServico Item(decimal quantidade, decimal valorUnitario, string descricao)
+    {
+        return new ComplementoServico { Quantidade = quantidade, ValorUnitario = valorUnitario, Servico = new tcDadosServico { Discriminacao = descricao } };
+    }
+
+    public static BeltaroCancelarNfseEnvio Cancelamento(string numero)
+    {
+        var identificacao = new tcIdentificacaoNfse { Numero = numero, CpfCnpj = Doc(Cnpj) };
+        return new BeltaroCancelarNfseEnvio { Ambiente = "h", CancelarNfseEnvio = new CancelarNfseEnvio { Pedido = new tcPedidoCancelamento { InfPedidoCancelamento = new tcInfPedidoCancelamento { IdentificacaoNfse = identificacao } } } };
+    }
+}
