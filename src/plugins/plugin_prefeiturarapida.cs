@@ -915,6 +915,7 @@ namespace plugins
                 // The saved XML file is sent as a multipart POST field named "file". Only the body
                 // text is returned; the HTTP status is not checked.
                 var client = new RestClient(url);
+                client.RemoteCertificateValidationCallback = ValidaCertificado;
                 var request = new RestRequest(Method.POST);
                 request.AddFile("file", nome_arquivo);
                 IRestResponse response = client.Execute(request);

@@ -82,4 +82,45 @@ static class Apoio
         var identificacao = new tcIdentificacaoNfse { Numero = numero, CpfCnpj = Doc(Cnpj) };
         return new BeltaroCancelarNfseEnvio { Ambiente = "h", CancelarNfseEnvio = new CancelarNfseEnvio { Pedido = new tcPedidoCancelamento { InfPedidoCancelamento = new tcInfPedidoCancelamento { IdentificacaoNfse = identificacao } } } };
     }
+
+    public static int PortaLivre()
+    {
+        var ouvinte = new TcpListener(IPAddress.Loopback, 0);
+        ouvinte.Start();
+        int porta = ((IPEndPoint)ouvinte.LocalEndpoint).Port;
+        ouvinte.Stop();
+        return porta;
+    }
+}
+
+// An HTTP server on 127.0.0.1 that answers each request with the reply that the test sets, in
+// UTF-8 with a byte-order mark, and keeps the last request's body
+sealed class Servidor : IDisposable
+{
+    readonly HttpListener ouvinte = new HttpListener();
+    public string Url { get; }
+    public string Pedido { get; private set; }
+
+    public Servidor(string resposta)
+    {
+        Url = "http://127.0.0.1:" + Apoio.PortaLivre() + "/wsnfse/";
+        ouvinte.Prefixes.Add(Url);
+        ouvinte.Start();
+        Task.Run(() =>
+        {
+            while (ouvinte.IsListening)
+            {
+                HttpListenerContext contexto = ouvinte.GetContext();
+                Pedido = new StreamReader(contexto.Request.InputStream).ReadToEnd();
+                byte[] corpo = Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(resposta)).ToArray();
+                contexto.Response.OutputStream.Write(corpo, 0, corpo.Length);
+                contexto.Response.Close();
+            }
+        });
+    }
+
+    public void Dispose()
+    {
+        ouvinte.Close();
+    }
 }
