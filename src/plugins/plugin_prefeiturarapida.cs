@@ -405,16 +405,16 @@ namespace plugins
                 enviarLoteRps.ListaRps[i].IdentificacaoRps.LocalDaPrestacao = servico.CodigoMunicipio.ToString();
                 enviarLoteRps.ListaRps[i].IdentificacaoRps.LocalDoRecolhimento = ""; // Modificado para validar CC 17/02/2024
 
-                // The tax type is decided from the first RPS for every RPS in the batch. For
+                // The tax type is decided from each RPS's own taker and service city. For
                 // Simples optants it is "1" when the taker's city differs from the service city
                 // and "5" when they match. Non-optants get "0".
                 if (enviarLoteRps.Prestador.OptanteSimplesNacional.Equals("1"))
                 {
-                    if (orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[0].InfDeclaracaoPrestacaoServico.Tomador.Endereco.CodigoMunicipio != orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[0].InfDeclaracaoPrestacaoServico.Servico.CodigoMunicipio)
+                    if (orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Tomador.Endereco.CodigoMunicipio != orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Servico.CodigoMunicipio)
                     {
                         enviarLoteRps.ListaRps[i].IdentificacaoRps.TipoDeTributacao = "1";
                     }
-                    else if (orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[0].InfDeclaracaoPrestacaoServico.Tomador.Endereco.CodigoMunicipio == orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[0].InfDeclaracaoPrestacaoServico.Servico.CodigoMunicipio)
+                    else if (orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Tomador.Endereco.CodigoMunicipio == orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Servico.CodigoMunicipio)
                     {
                         enviarLoteRps.ListaRps[i].IdentificacaoRps.TipoDeTributacao = "5";
                     }
@@ -464,10 +464,11 @@ namespace plugins
                     // ITABORAÍ ESPECIFICO - Remove zeros e pontos - 27/02/2024
                     if (enableTest.Equals("sim", StringComparison.OrdinalIgnoreCase))
                     {
-                        // Trailing zeros and a trailing dot are stripped so whole quantities go
-                        // out as integers, for example "2.00" becomes "2". Fractional values fail
-                        // the integer parse and are left unchanged.
-                        var tmpQtd = quantidadeItemLista.TrimEnd('0').TrimEnd('.');
+                        // Trailing zeros after a decimal point, and then the dot, are stripped so
+                        // whole quantities go out as integers, for example "2.00" becomes "2" and
+                        // "10" stays "10". Fractional values fail the integer parse and are left
+                        // unchanged.
+                        var tmpQtd = quantidadeItemLista.Contains(".") ? quantidadeItemLista.TrimEnd('0').TrimEnd('.') : quantidadeItemLista;
                         int intQtd;
                         if (int.TryParse(tmpQtd, out intQtd))
                             quantidadeItemLista = intQtd.ToString();
@@ -681,7 +682,7 @@ namespace plugins
                     else // ITABORAÍ ESPECIFICO - Em teste, envia zeros - 27/02/2024
                     {
                         enviarLoteRps.ListaRps[i].Tomador.InscricaoMunicipal = "";
-                        if (enableTest.Equals("sim"))
+                        if (enableTest.Equals("sim", StringComparison.OrdinalIgnoreCase))
                             if (enviarLoteRps.ListaRps[i].Tomador.Tipo == "1")
                                 enviarLoteRps.ListaRps[i].Tomador.InscricaoMunicipal = "0";
                     }
@@ -780,7 +781,7 @@ namespace plugins
 
             // The cancellation key uses the current clock instead of an issue date: SHA-256 of
             // CNPJ + configured key + now in sortable format. The Prestador DataEmissao below
-            // reads the clock again.
+            // sends that same instant.
             string nfeDataEmissao = DateTime.Now.ToString("s");
             string chave = Funcoes.FunGenericas.BuscaChaveConfigurador(orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item);
             string stringGeradora = orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item + chave + nfeDataEmissao;
@@ -795,7 +796,7 @@ namespace plugins
                 canceloXML.Producao = "2";
 
             canceloXML.Prestador = new CancelaNfsePrestador();
-            canceloXML.Prestador.DataEmissao = DateTime.Now.ToString("s");
+            canceloXML.Prestador.DataEmissao = nfeDataEmissao;
             canceloXML.Prestador.Cnpj = orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item;
             canceloXML.Nfse = new CancelaNfseIdentificacaoNfse();
             canceloXML.Nfse.Numero = orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.Numero;
