@@ -13,17 +13,17 @@ var emitidas = new ConcurrentDictionary<string, bool>();
 
 app.MapPost("/wsnfse", async (HttpContext contexto) =>
 {
-    var form = await contexto.Request.ReadFormAsync();
-    var arquivo = form.Files["file"];
-    XElement resposta;
+    var arquivo = (await contexto.Request.ReadFormAsync()).Files["file"];
+    XElement resposta = null;
     try
     {
-        resposta = Responde(XDocument.Load(arquivo.OpenReadStream(), LoadOptions.SetLineInfo).Root);
+        if (arquivo != null)
+            resposta = Responde(XDocument.Load(arquivo.OpenReadStream(), LoadOptions.SetLineInfo).Root);
     }
-    catch (Exception e) when (e is XmlException || e is NullReferenceException)
+    catch (XmlException)
     {
-        resposta = new XElement("ListadeErros", "CODIGO: 0100 | MENSAGEM: Arquivo XML não enviado no campo file ou ilegível | LINHA: 0 |");
     }
+    resposta ??= new XElement("ListadeErros", "CODIGO: 0100 | MENSAGEM: Arquivo XML não enviado no campo file ou ilegível | LINHA: 0 |");
     byte[] corpo = Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(resposta.ToString(SaveOptions.DisableFormatting))).ToArray();
     return Results.Bytes(corpo, "text/xml; charset=utf-8");
 });
