@@ -292,16 +292,16 @@ namespace plugins
             string arq_envio = filename + nome;
             string xmlRetorno = Transmite(url, arq_envio);
 
-            // Veririca erros
-            xmlRetorno = xmlRetorno.Remove(0, 1);
-            Log.WriteLine("RESPOSTA\r\n" + xmlRetorno);
-
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(xmlRetorno);
-
             XmlNodeList listaDeErros = null;
             try
             {
+                // Veririca erros
+                xmlRetorno = xmlRetorno.Remove(0, 1);
+                Log.WriteLine("RESPOSTA\r\n" + xmlRetorno);
+
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(xmlRetorno);
+
                 listaDeErros = doc.GetElementsByTagName("ListadeErros", "*");
                 // Checa se contém lista de erros
                 if (listaDeErros != null && listaDeErros.Count > 0)
@@ -758,9 +758,8 @@ namespace plugins
 
                     enviarLoteRps.ListaRps[i].Endereco.Cep = tomador.Endereco.Cep;
                     // On a newly created Endereco both contact fields are empty, so this condition
-                    // holds and the taker's phone and email are always copied. This step requires
-                    // Contato to be set.
-                    if (!(string.IsNullOrEmpty(enviarLoteRps.ListaRps[i].Endereco.TelefoneContatoTomador) && !string.IsNullOrEmpty(enviarLoteRps.ListaRps[i].Endereco.EmailTomador)))
+                    // holds and the taker's phone and email are copied when Contato is set.
+                    if (tomador.Contato != null && !(string.IsNullOrEmpty(enviarLoteRps.ListaRps[i].Endereco.TelefoneContatoTomador) && !string.IsNullOrEmpty(enviarLoteRps.ListaRps[i].Endereco.EmailTomador)))
                     {
                         enviarLoteRps.ListaRps[i].Endereco.TelefoneContatoTomador = tomador.Contato.Telefone;
                         enviarLoteRps.ListaRps[i].Endereco.EmailTomador = tomador.Contato.Email;
@@ -870,11 +869,12 @@ namespace plugins
                 listadeerros[0].InnerText.Contains("LINHA"))
             {
                 // The code is the four characters after "CODIGO: ". The message runs from after
-                // "MENSAGEM: " up to 9 characters past the start of "LINHA: ". If a marker is
-                // missing, IndexOf returns -1, which shifts these offsets.
+                // "MENSAGEM: " up to 9 characters past the start of "LINHA: ", or to the end of
+                // the text when there is no "LINHA: ". A missing "CODIGO: " or "MENSAGEM: " makes
+                // IndexOf return -1, which shifts those offsets.
                 string code = listadeerros[0].InnerText.Substring(listadeerros[0].InnerText.IndexOf("CODIGO: ") + 8, 4);
                 int indexofmsg = listadeerros[0].InnerText.IndexOf("MENSAGEM: ") + 10;
-                int indexofmsglinha = listadeerros[0].InnerText.IndexOf("LINHA: ") + 9;
+                int indexofmsglinha = listadeerros[0].InnerText.Contains("LINHA: ") ? listadeerros[0].InnerText.IndexOf("LINHA: ") + 9 : listadeerros[0].InnerText.Length;
                 codigo = listadeerros[0].InnerText.Substring(listadeerros[0].InnerText.IndexOf("CODIGO: ") + 8, 4);
                 mensagem = listadeerros[0].InnerText.Substring(indexofmsg, indexofmsglinha - indexofmsg);
 
@@ -890,11 +890,11 @@ namespace plugins
             else
             {
                 // Without the markers, the text is expected to be "message|correction". A text
-                // with no '|' makes split[1] throw.
+                // with no '|' is all message, with an empty correction.
                 string[] split = listadeerros[0].InnerText.Split(('|'));
                 codigo = "E99";
                 mensagem = split[0].Trim();
-                correcao = split[1].Trim();
+                correcao = split.Length > 1 ? split[1].Trim() : "";
             }
 
             msgRetorno = msgRetorno + (

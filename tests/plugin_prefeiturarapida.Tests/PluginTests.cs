@@ -120,9 +120,27 @@ public class PluginTests
     }
 
     [Fact]
-    public void EnviarLoteRps_SemServidor_RespondeErroE()
+    public void EnviarLoteRps_TomadorSemContato_EnviaSemTelefoneEEmail()
     {
-        string resposta = Envia("http://127.0.0.1:" + Apoio.PortaLivre() + "/wsnfse/");
-        Assert.Contains("<MensagemRetorno><Codigo>E</Codigo>", resposta);
+        var rps = Apoio.Rps("7");
+        rps.InfDeclaracaoPrestacaoServico.Tomador.Contato = null;
+        string resposta = "";
+        using (var servidor = new Servidor(Emitida))
+        {
+            plugin.BeltaroEnviarLoteRps(Apoio.Lote(rps), servidor.Url, null, ref resposta);
+            Assert.DoesNotContain("TelefoneContatoTomador", servidor.Pedido);
+        }
+        Assert.Contains("<Protocolo>7.A</Protocolo>", resposta);
+    }
+
+    [Fact]
+    public void SemServidor_EnvioECancelamentoRespondemErroE()
+    {
+        string url = "http://127.0.0.1:" + Apoio.PortaLivre() + "/wsnfse/";
+        string cancelamento = "";
+        plugin.BeltaroCancelarNfse(Apoio.Cancelamento("42"), url, null, ref cancelamento);
+        Assert.Contains("<MensagemRetorno><Codigo>E</Codigo>", Envia(url));
+        Assert.Contains("<CancelarNfseResposta", cancelamento);
+        Assert.Contains("<MensagemRetorno><Codigo>E</Codigo>", cancelamento);
     }
 }
