@@ -49,7 +49,7 @@ namespace plugins
         {
             // Per-issuer switch from the configurator. Only the exact text "sim", ignoring case,
             // turns on the city-specific tweaks here and in ConverteEnviarLoteRpsEnvio.
-            string enableTest = Funcoes.FunGenericas.BuscaComplementosConfigurador(envio.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "layoutItaboraiRJ");
+            string layoutItaboraiRJ = Funcoes.FunGenericas.BuscaComplementosConfigurador(envio.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "layoutItaboraiRJ");
             Log.WriteLine("plugin_prefeiturarapida BeltaroEnviarLoteRps " + VERSAO);
 
             // Converte o EnviarLoteRpsEnvio para o LoteNFSEEnviado
@@ -65,7 +65,7 @@ namespace plugins
             string xmlLoteRps = Encoding.UTF8.GetString(MyData);
             Log.WriteLine("ENVIO convertido\r\n" + xmlLoteRps);
 
-            if (enableTest.Equals("sim", StringComparison.OrdinalIgnoreCase))
+            if (layoutItaboraiRJ.Equals("sim", StringComparison.OrdinalIgnoreCase))
             {
                 // ServicePointManager settings are process-wide. Once a "sim" issuer passes here,
                 // every later request in the process also uses TLS 1.2 without Expect:
@@ -276,20 +276,20 @@ namespace plugins
             Log.WriteLine("ENVIO convertido\r\n" + xml);
  
 
-            string filename = "lotes\\" + envio.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item + "\\";
-            if (!Directory.Exists(filename))
+            string dirEnvio = "lotes\\" + envio.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item + "\\";
+            if (!Directory.Exists(dirEnvio))
             {
                 Directory.CreateDirectory("lotes");
-                Directory.CreateDirectory(filename);
+                Directory.CreateDirectory(dirEnvio);
             }
             // There is one cancellation file per CNPJ, so each cancellation overwrites the
             // previous one.
             string nome = envio.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item + ".cancelamento.xml";
-            StreamWriter sw = new StreamWriter(filename + nome);
+            StreamWriter sw = new StreamWriter(dirEnvio + nome);
             sw.WriteLine(xml);
             sw.Close();
 
-            string arq_envio = filename + nome;
+            string arq_envio = dirEnvio + nome;
             string xmlRetorno = Transmite(url, arq_envio);
 
             XmlNodeList listaDeErros = null;
@@ -347,7 +347,7 @@ namespace plugins
             // with "sim" need no case handling.
             string inscricaoEstadualPrestador = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "inscricaoEstadualPrestador").Trim().ToLower();
             string inscricaoEstadualTomador = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "inscricaoEstadualTomador").Trim().ToLower();
-            string enableTest = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "layoutItaboraiRJ");
+            string layoutItaboraiRJ = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "layoutItaboraiRJ");
             RpsNfse enviarLoteRps = new RpsNfse();
 
             // String do Envio 
@@ -430,7 +430,7 @@ namespace plugins
 
                 string ValidaQuantidadeValorUnitario = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "ValidaQuantidadeValorUnitario").Trim().ToLower();
                 // ITABORAÍ ESPECIFICO - Ajusta ItemListaServico para aguardar o . - 27/02/2024
-                if (enableTest.Equals("sim", StringComparison.OrdinalIgnoreCase))
+                if (layoutItaboraiRJ.Equals("sim", StringComparison.OrdinalIgnoreCase))
                 {
                     // The dot is inserted at the middle of the service item code, for example
                     // "0107" becomes "01.07" and "14012" becomes "14.012". This changes servico in
@@ -462,7 +462,7 @@ namespace plugins
                         valorUnitarioStr = valorTotalServicosStr;
                     }
                     // ITABORAÍ ESPECIFICO - Remove zeros e pontos - 27/02/2024
-                    if (enableTest.Equals("sim", StringComparison.OrdinalIgnoreCase))
+                    if (layoutItaboraiRJ.Equals("sim", StringComparison.OrdinalIgnoreCase))
                     {
                         // Trailing zeros after a decimal point, and then the dot, are stripped so
                         // whole quantities go out as integers, for example "2.00" becomes "2" and
@@ -682,7 +682,7 @@ namespace plugins
                     else // ITABORAÍ ESPECIFICO - Em teste, envia zeros - 27/02/2024
                     {
                         enviarLoteRps.ListaRps[i].Tomador.InscricaoMunicipal = "";
-                        if (enableTest.Equals("sim", StringComparison.OrdinalIgnoreCase))
+                        if (layoutItaboraiRJ.Equals("sim", StringComparison.OrdinalIgnoreCase))
                             if (enviarLoteRps.ListaRps[i].Tomador.Tipo == "1")
                                 enviarLoteRps.ListaRps[i].Tomador.InscricaoMunicipal = "0";
                     }
