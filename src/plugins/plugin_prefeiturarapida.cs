@@ -102,10 +102,9 @@ namespace plugins
             string arq_envio = dirEnvio + arq;
 
             // Transmite
-            string respostaXml = string.Empty;
             // Transmite never throws. A transport failure comes back as text starting with "ERRO",
             // which then fails to parse and ends up in the catch.
-            respostaXml = Transmite(url, arq_envio);
+            string respostaXml = Transmite(url, arq_envio);
             Log.WriteLine("arq_envio " + arq_envio);
             Log.WriteLine("RESPOSTA.\r\n" + respostaXml);
 
@@ -118,20 +117,14 @@ namespace plugins
                     respostaXml = respostaXml.Remove(0, 1);
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(respostaXml);
-                XmlNodeList numeroLote = null;
-                XmlNodeList retorno = null;
-                XmlNodeList dataEmissao = null;
-
-                XmlNodeList listaDeErros = null;
-                numeroLote = doc.GetElementsByTagName("NumeroNFSe", "*");
-                retorno = doc.GetElementsByTagName("RetornoNfse", "*");
-                dataEmissao = doc.GetElementsByTagName("DataEmissao", "*");
-                listaDeErros = doc.GetElementsByTagName("ListadeErros", "*");
+                XmlNodeList numeroLote = doc.GetElementsByTagName("NumeroNFSe", "*");
+                XmlNodeList retorno = doc.GetElementsByTagName("RetornoNfse", "*");
+                XmlNodeList dataEmissao = doc.GetElementsByTagName("DataEmissao", "*");
+                XmlNodeList listaDeErros = doc.GetElementsByTagName("ListadeErros", "*");
 
                 // Checa se contém lista de erros
                 if (listaDeErros != null && listaDeErros.Count > 0)
                 {
-                    respostaXml = "";
                     ConverteListaMensagemRetornoNovo(listaDeErros, out respostaXml);
                     resposta = "<?xml version=\"1.0\" encoding=\"iso-8859-1\"?><EnviarLoteRpsResposta xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns=\"http://www.abrasf.org.br/nfse.xsd\"><ListaMensagemRetorno>" + respostaXml + "</ListaMensagemRetorno></EnviarLoteRpsResposta>";
                 }
@@ -292,7 +285,6 @@ namespace plugins
             string arq_envio = dirEnvio + nome;
             string xmlRetorno = Transmite(url, arq_envio);
 
-            XmlNodeList listaDeErros = null;
             try
             {
                 // Veririca erros
@@ -302,11 +294,10 @@ namespace plugins
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(xmlRetorno);
 
-                listaDeErros = doc.GetElementsByTagName("ListadeErros", "*");
+                XmlNodeList listaDeErros = doc.GetElementsByTagName("ListadeErros", "*");
                 // Checa se contém lista de erros
                 if (listaDeErros != null && listaDeErros.Count > 0)
                 {
-                    xmlRetorno = "";
                     // Cancellation errors go through the older single-message converter. Sending
                     // uses the pipe-splitting one.
                     ConverteListaMensagemRetorno(listaDeErros, out xmlRetorno);
@@ -352,12 +343,10 @@ namespace plugins
 
             // String do Envio 
             string nfeDataEmissao = orig.EnviarLoteRpsEnvio.LoteRps.ListaRps[0].InfDeclaracaoPrestacaoServico.Rps.DataEmissao.ToString("s");
-            string chave = "";
-            chave = Funcoes.FunGenericas.BuscaChaveConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item);
+            string chave = Funcoes.FunGenericas.BuscaChaveConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item);
             string stringGeradora = orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item + chave + nfeDataEmissao;
             Log.WriteLine("String Geradora: " + orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item + "[chave]" + nfeDataEmissao);
-            string ChaveSeguranca = Funcoes.FunGenericas.CriptografaSHA256(stringGeradora);
-            enviarLoteRps.ChaveSeguranca = ChaveSeguranca;
+            enviarLoteRps.ChaveSeguranca = Funcoes.FunGenericas.CriptografaSHA256(stringGeradora);
             Log.WriteLine("ChaveSeguranca GERADA: " + enviarLoteRps.ChaveSeguranca);
 
             // Ambiente
@@ -448,7 +437,7 @@ namespace plugins
                     // The line total is quantity times unit price, rounded to two places through
                     // "N2". For example, 3 × 33.333 = 99.999 becomes 100.00. Commas are replaced
                     // with dots so the city receives a dot decimal separator.
-                    var valorTotalItemLista = decimal.Round(decimal.Parse(((orig.ComplementoServicos[j].ValorUnitario * orig.ComplementoServicos[j].Quantidade).ToString("N2"))), 2);
+                    var valorTotalItemLista = decimal.Round(decimal.Parse((orig.ComplementoServicos[j].ValorUnitario * orig.ComplementoServicos[j].Quantidade).ToString("N2")), 2);
                     var valorTotalServicosStr = valorTotalItemLista.ToString().Replace(",", ".");
                     var valorUnitarioStr = decimal.Round(decimal.Parse(orig.ComplementoServicos[j].ValorUnitario.ToString("N2")), 2).ToString().Replace(",", ".");
 
@@ -785,8 +774,7 @@ namespace plugins
             string chave = Funcoes.FunGenericas.BuscaChaveConfigurador(orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item);
             string stringGeradora = orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item + chave + nfeDataEmissao;
             Log.WriteLine("String Geradora: " + orig.CancelarNfseEnvio.Pedido.InfPedidoCancelamento.IdentificacaoNfse.CpfCnpj.Item + "[chave]" + nfeDataEmissao);
-            string ChaveSeguranca = Funcoes.FunGenericas.CriptografaSHA256(stringGeradora);
-            canceloXML.ChaveSeguranca = ChaveSeguranca;
+            canceloXML.ChaveSeguranca = Funcoes.FunGenericas.CriptografaSHA256(stringGeradora);
             Log.WriteLine("ChaveSeguranca GERADA: " + canceloXML.ChaveSeguranca);
 
             if (orig.Ambiente.Equals("h"))
@@ -859,7 +847,6 @@ namespace plugins
 
         private void ConverteListaMensagemRetorno(XmlNodeList listadeerros, out string msgRetorno)
         {
-            msgRetorno = "";
             string codigo = "";
             string mensagem = "";
             string correcao = "";
@@ -872,7 +859,6 @@ namespace plugins
                 // "MENSAGEM: " up to 9 characters past the start of "LINHA: ", or to the end of
                 // the text when there is no "LINHA: ". A missing "CODIGO: " or "MENSAGEM: " makes
                 // IndexOf return -1, which shifts those offsets.
-                string code = listadeerros[0].InnerText.Substring(listadeerros[0].InnerText.IndexOf("CODIGO: ") + 8, 4);
                 int indexofmsg = listadeerros[0].InnerText.IndexOf("MENSAGEM: ") + 10;
                 int indexofmsglinha = listadeerros[0].InnerText.Contains("LINHA: ") ? listadeerros[0].InnerText.IndexOf("LINHA: ") + 9 : listadeerros[0].InnerText.Length;
                 codigo = listadeerros[0].InnerText.Substring(listadeerros[0].InnerText.IndexOf("CODIGO: ") + 8, 4);
@@ -891,18 +877,17 @@ namespace plugins
             {
                 // Without the markers, the text is expected to be "message|correction". A text
                 // with no '|' is all message, with an empty correction.
-                string[] split = listadeerros[0].InnerText.Split(('|'));
+                string[] split = listadeerros[0].InnerText.Split('|');
                 codigo = "E99";
                 mensagem = split[0].Trim();
                 correcao = split.Length > 1 ? split[1].Trim() : "";
             }
 
-            msgRetorno = msgRetorno + (
-                        "<MensagemRetorno>" +
+            msgRetorno = "<MensagemRetorno>" +
                         "<Codigo>" + codigo + "</Codigo>" +
                         "<Mensagem>" + mensagem + "</Mensagem>" +
                         "<Correcao>" + correcao + "</Correcao>" +
-                        "</MensagemRetorno>");
+                        "</MensagemRetorno>";
         }
         #endregion Funções auxiliares
 
