@@ -802,12 +802,12 @@ namespace plugins
             string[] errorLines = listaDeErros[0].InnerText.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
 
             // Create a regular expression pattern to extract the error message
-            var pattern = new System.Text.RegularExpressions.Regex("CODIGO: (\\d+)");
+            var pattern = new Regex("CODIGO: (\\d+)");
 
             foreach (string errorLine in errorLines)
             {
                 // Use the regular expression pattern to extract the error message
-                System.Text.RegularExpressions.Match match = pattern.Match(errorLine);
+                Match match = pattern.Match(errorLine);
 
                 if (errorLine.Contains("CODIGO"))
                 {
