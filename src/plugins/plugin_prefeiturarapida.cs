@@ -334,8 +334,8 @@ namespace plugins
         /*****************************************************************************************/
         public RpsNfse ConverteEnviarLoteRpsEnvio(BeltaroEnviarLoteRpsEnvio orig)
         {
-            // The configurator values are trimmed and lowercased once here, so later comparisons
-            // with "sim" need no case handling.
+            // The two InscricaoEstadual values are trimmed and lowercased here. layoutItaboraiRJ is
+            // read as it stands, and every comparison of it with "sim" ignores case.
             string inscricaoEstadualPrestador = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "inscricaoEstadualPrestador").Trim().ToLower();
             string inscricaoEstadualTomador = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "inscricaoEstadualTomador").Trim().ToLower();
             string layoutItaboraiRJ = Funcoes.FunGenericas.BuscaComplementosConfigurador(orig.EnviarLoteRpsEnvio.LoteRps.CpfCnpj.Item, "layoutItaboraiRJ");
